@@ -8,6 +8,7 @@ using System.Resources;
 using System.Reflection;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Globalization;
 
 
 using CommonData = PrimeWorks.CommonData;
@@ -85,19 +86,25 @@ namespace Valmebex.Mapping
             string proxyServer = "";
             ConfigFile configFile = new ConfigFile();
             bool bUseIGis = configFile.GetBoolean("BackGroundGISLocation", "display", false);
+            if (bUseIGis == false)
+            {
+                if (configFile.GetBoolean("Internet", "useProxy", false))
+                {
+                    proxyServer = configFile.GetString("Internet", "proxyServer", "");
+                }
+            }
+            else
+            {
+                proxyServer = configFile.GetString("BackGroundGISLocation", "location", "");
+            }
             if (M_Instance == null)
             {
                 if (bUseIGis == false)
                 {
-                    if (configFile.GetBoolean("Internet", "useProxy", false))
-                    {
-                        proxyServer = configFile.GetString("Internet", "proxyServer", "");
-                    }
                     M_Instance = new WebBrowserMapForm(objHost, dataBase, objPlugInBrowser, pwObject, proxyServer);
                 }
                 else
                 {
-                    proxyServer = configFile.GetString("BackGroundGISLocation", "location", "");
                     M_Instance = new GISImageMapForm(objHost, dataBase, objPlugInBrowser, pwObject, proxyServer);
                 }
             }
@@ -105,23 +112,45 @@ namespace Valmebex.Mapping
             {
                 // With the web map configured, an existing window is always replaced by a new web
                 // form. With GIS configured, it is replaced only when the current one is a web
-                // form.
+                // form. The replaced window is closed first: its FormClosed saves its map and
+                // clears M_Instance.
                 if (bUseIGis == false && M_Instance != null)
                 {
+                    M_Instance.Close();
                     M_Instance = new WebBrowserMapForm(objHost, dataBase, objPlugInBrowser, pwObject, proxyServer);
                 }
                 else if (bUseIGis == true && (M_Instance as WebBrowserMapForm) != null)
                 {
+                    M_Instance.Close();
                     M_Instance = new GISImageMapForm(objHost, dataBase, objPlugInBrowser, pwObject, proxyServer);
                 }
             }
-            // Show is virtual and empty here, so each derived form does the real loading.
+            // Each kind's Show does its own loading, then MapForm.Show the part that both share.
             M_Instance.Show(objHost, dataBase, objPlugInBrowser, pwObject);
         }
 
         public virtual void Show(IHostBI objHost, DataBase dataBase, IPlugBI objPlugInBrowser, PWObject pwObject)
         {
+            if (m_bInitialised)
+            {
+                // Reused for another object: the current map is saved and the other one loaded.
+                RemoveLoggerEventHandlers();
+                m_Map.Save();
+                m_Map = Map.GetMap(pwObject, dataBase, m_DefaultZoom);
+            }
+            OnLoading();
+            AddDBEventHandlers();
+            m_bInitialised = true;
+            RefreshAll();
+            Show();
+        }
 
+        /// <summary>
+        /// The map's logger whose object this is, or null when it is not on the map.
+        /// </summary>
+        protected MapLogger FindMapLogger(PWObject pwObject)
+        {
+            return m_Map.GetMapLoggers().Find(mapLogger => mapLogger.GetPWObject() == pwObject);
         }
 
         protected void ShowNoNetworkFoundError(string a_Message)
@@ -189,15 +218,22 @@ namespace Valmebex.Mapping
                     new Object[] { sender, e });
                 return;
             }
+            RefreshAll();
         }
 
         virtual protected void OnPWObjectDelete(Object Sender, PWObjectEventArgs e)
         {
-
+            MapLogger mapLogger = FindMapLogger(e.PWObject);
+            if (mapLogger != null)
+            {
+                OnDeleteLogger(mapLogger);
+            }
+            RefreshAll();
         }
 
         virtual protected void OnPWObjectRename(object sender, RenamePWObjectEventArgs e)
         {
+            RefreshAll();
         }
 
         protected override CreateParams CreateParams
@@ -240,18 +276,41 @@ namespace Valmebex.Mapping
 
         virtual protected void RefreshValues()
         {
+            m_bUserEntry = false;
+            MapLogger mapLogger = m_Map.m_SelectedMapLogger;
+            valmebexNumericEntryFieldLoggerLatitude.Text = (mapLogger == null) ? "" : mapLogger.GetCoordinates().m_latitude.ToString(CultureInfo.InvariantCulture);
+            valmebexNumericEntryFieldLoggerLongitude.Text = (mapLogger == null) ? "" : mapLogger.GetCoordinates().m_longitude.ToString(CultureInfo.InvariantCulture);
+            checkBoxLocked.Checked = bLoggersLocked;
+            m_bUserEntry = true;
         }
 
         protected virtual void DefineLoggers()
         {
+            foreach (MapLogger mapLogger in m_Map.GetMapLoggers())
+            {
+                mapLogger.GetPWObject().OnEvent += new PWObject.OnEventDelegate(pwObject_OnEvent);
+            }
         }
 
+        /// <summary>
+        /// The dropped object's logger, new or already on the map, becomes the selected one; the
+        /// kind then sets its place from the drop point.
+        /// </summary>
         virtual protected void OnLoggerAdded(PWObject pwObject, DragEventArgs e)
         {
+            MapLogger mapLogger = FindMapLogger(pwObject);
+            if (mapLogger == null)
+            {
+                mapLogger = new MapLogger(pwObject, m_DataBase);
+                pwObject.OnEvent += new PWObject.OnEventDelegate(pwObject_OnEvent);
+                m_Map.GetMapLoggers().Add(mapLogger);
+            }
+            m_Map.m_SelectedMapLogger = mapLogger;
         }
 
         virtual protected void pwObject_OnEvent(PWObject pwObject, EventData eventData)
         {
+            RefreshAll();
         }
 
         virtual protected void OnLockLoggers(bool bLock)
@@ -301,6 +360,16 @@ namespace Valmebex.Mapping
 
         virtual protected void OnCoordinatesChange()
         {
+            MapLogger mapLogger = m_Map.m_SelectedMapLogger;
+            double latitude, longitude;
+            if (mapLogger != null
+                && double.TryParse(valmebexNumericEntryFieldLoggerLatitude.Text, NumberStyles.Float, CultureInfo.InvariantCulture, out latitude)
+                && double.TryParse(valmebexNumericEntryFieldLoggerLongitude.Text, NumberStyles.Float, CultureInfo.InvariantCulture, out longitude))
+            {
+                mapLogger.GetCoordinates().m_latitude = latitude;
+                mapLogger.GetCoordinates().m_longitude = longitude;
+            }
+            RefreshAll();
         }
 
         virtual protected void RefreshPage()
@@ -309,11 +378,15 @@ namespace Valmebex.Mapping
 
         virtual protected void CancelWaitcursor()
         {
+            Application.UseWaitCursor = false;
         }
 
         virtual protected void EnableTransparentPanel()
         {
-
+            SetTransparentPanelLocation(Point.Empty);
+            TransparentPanelSize = splitContainer1.Panel1.ClientSize;
+            this.panelTransparent.Visible = true;
+            this.panelTransparent.BringToFront();
         }
 
         virtual protected void DisableTransparentPanel()
@@ -422,9 +495,10 @@ namespace Valmebex.Mapping
         {
             // A '-' key puts a sign at the front wherever the caret is: "12.5" becomes "-12.5",
             // and an existing leading '-' is left alone. An empty field becomes "-" with the caret
-            // after it. The key press itself is not marked as handled.
+            // after it. The key press is marked as handled, so the sign is not typed a second time.
             if (e.KeyChar == '-')
             {
+                e.Handled = true;
                 if (sender.Text != "")
                 {
                     if (sender.Text[0] != '-')
@@ -442,6 +516,12 @@ namespace Valmebex.Mapping
 
         protected virtual void LoggerBounce(PWObject pwObject)
         {
+            MapLogger mapLogger = FindMapLogger(pwObject);
+            if (mapLogger != null)
+            {
+                m_Map.m_SelectedMapLogger = mapLogger;
+                RefreshAll();
+            }
         }
 
         /// <summary>
@@ -558,7 +638,7 @@ namespace Valmebex.Mapping
             // what is saved.
             foreach (MapLogger mapLogger in m_Map.GetMapLoggers())
             {
-                if (mapLogger.GetCoordinates().m_screenX==0 &&mapLogger.GetCoordinates().m_screenX==0)
+                if (mapLogger.GetCoordinates().m_screenX==0 &&mapLogger.GetCoordinates().m_screenY==0)
                 {
                     SaveLocation(mapLogger);
                 }
@@ -659,11 +739,16 @@ namespace Valmebex.Mapping
             base.Dispose(disposing);
             // This runs after the base class disposes and needs m_Map, so m_Map must not be null
             // by then. Removing the message filter stops it from calling into a disposed form.
+            RemoveLoggerEventHandlers();
+            Application.RemoveMessageFilter(m_MessageFilter);
+        }
+
+        private void RemoveLoggerEventHandlers()
+        {
             foreach (MapLogger mapLogger in m_Map.GetMapLoggers())
             {
                 mapLogger.GetPWObject().OnEvent -= new PWObject.OnEventDelegate(pwObject_OnEvent);
             }
-            Application.RemoveMessageFilter(m_MessageFilter);
         }
 
         #region Windows Form Designer generated code

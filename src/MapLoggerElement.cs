@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using DalleRex.CommonData;
+using PrimeWorks.CommonData;
 using DalleRex.PhocusSMS.BusinessObjects;
 
 namespace Valmebex.Mapping
