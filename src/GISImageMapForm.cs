@@ -101,7 +101,7 @@ namespace Valmebex.Mapping
             document.PrintPage += (sender, e) =>
             {
                 e.Graphics.TranslateTransform(e.MarginBounds.X, e.MarginBounds.Y);
-                e.Graphics.DrawImage(m_PictureBox.Image, 0, 0);
+                e.Graphics.DrawImage(m_PictureBox.Image, 0, 0, m_PictureBox.Image.Width, m_PictureBox.Image.Height);
                 DrawLoggers(e.Graphics);
             };
             return document;

@@ -22,7 +22,7 @@ namespace PrimeWorksHost
     class HostForm : Form
     {
         private readonly ListBox m_List = new ListBox { Dock = DockStyle.Left, Width = 200 };
-        private readonly ToolStripTextBox m_NewName = new ToolStripTextBox();
+        private readonly TextBox m_NewName = new TextBox { Dock = DockStyle.Bottom };
 
         public HostForm(DataBase dataBase)
         {
@@ -46,8 +46,7 @@ namespace PrimeWorksHost
             MenuStrip menu = new MenuStrip();
             ToolStripMenuItem objectMenu = new ToolStripMenuItem("Object");
             objectMenu.DropDownItems.Add("Delete", null, (s, e) => { PWObject pwObject = Selected; dataBase.Remove(pwObject); m_List.Items.Remove(pwObject); });
-            objectMenu.DropDownItems.Add("Rename to:", null, (s, e) => { dataBase.Rename(Selected, m_NewName.Text); m_List.Items[m_List.SelectedIndex] = Selected; });
-            objectMenu.DropDownItems.Add(m_NewName);
+            objectMenu.DropDownItems.Add("Rename to the name typed below", null, (s, e) => { dataBase.Rename(Selected, m_NewName.Text); m_List.Items[m_List.SelectedIndex] = Selected; });
             objectMenu.DropDownItems.Add("Add alarm", null, (s, e) => dataBase.AddAlarm(Selected, 90));
             ToolStripMenuItem mapMenu = new ToolStripMenuItem("Map");
             mapMenu.DropDownItems.Add("Print", null, (s, e) => (ActiveMdiChild as IPlugInFormPrinting)?.Print());
@@ -56,6 +55,7 @@ namespace PrimeWorksHost
             menu.Items.Add(mapMenu);
             MainMenuStrip = menu;
             Controls.Add(m_List);
+            Controls.Add(m_NewName);
             Controls.Add(menu);
         }
 

@@ -60,7 +60,7 @@ namespace Valmebex.Mapping.Tests
         }
 
         /// <summary>
-        /// Runs the action, closing each message box that it shows; returns their texts.
+        /// Runs the action, closing each message box that it shows; returns their captions.
         /// </summary>
         internal static List<string> CloseMessageBoxes(Action action)
         {
@@ -70,7 +70,7 @@ namespace Valmebex.Mapping.Tests
             {
                 foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
                 {
-                    texts.Add(box.Text + ": " + string.Join(" ", box.Controls.Cast<Control>().Select(c => c.Text)));
+                    texts.Add(box.Text);
                     box.Close();
                 }
             };
@@ -119,6 +119,90 @@ namespace Valmebex.Mapping.Tests
             message.Msg = 0x0200;
             Assert.False(filter.PreFilterMessage(ref message));
             Assert.False(panel.Visible);
+        }
+
+        [Fact]
+        public void ClosingSavesTheMapAndOpeningAnotherObjectReusesTheWindow()
+        {
+            MapForm form = Open("North district");
+            Assert.NotNull(Picture(form).Image);
+            Drop(form, m_DataBase.GetPWObject("Logger 101"), new Point(50, 60), DragDropEffects.Move | DragDropEffects.Copy);
+            Assert.Same(form, Open("Logger 103"));
+            Assert.Equal(Color.FromArgb(0xee, 0xf2, 0xe6).ToArgb(), Pixel(form, 50, 60));
+            form.Close();
+            Assert.Null(MapForm.M_Instance);
+
+            m_DataBase = DataBase.Load(m_FileName);
+            form = Open("North district");
+            Assert.Equal(Color.Red.ToArgb(), Pixel(form, 50, 60));
+        }
+
+        private int Pixel(MapForm form, int x, int y)
+        {
+            Application.DoEvents();
+            using (Bitmap bitmap = new Bitmap(Picture(form).Width, Picture(form).Height))
+            {
+                Picture(form).DrawToBitmap(bitmap, new Rectangle(Point.Empty, bitmap.Size));
+                return bitmap.GetPixel(x, y).ToArgb();
+            }
+        }
+
+        [Fact]
+        public void DropSelectAndTypeCoordinatesWhileUnlocked()
+        {
+            MapForm form = Open("North district");
+            CheckBox locked = Find<CheckBox>(form, "checkBoxLocked");
+            Drop(form, m_DataBase.GetPWObject("North district"), new Point(10, 10), DragDropEffects.None);
+            Drop(form, m_DataBase.GetPWObject("Logger 102"), new Point(100, 120), DragDropEffects.Move | DragDropEffects.Copy);
+            Drop(form, m_DataBase.GetPWObject("Logger 103"), new Point(200, 220), DragDropEffects.Move | DragDropEffects.Copy);
+            Assert.Equal(Color.Green.ToArgb(), Pixel(form, 100, 120));
+            Assert.True(locked.Checked);
+            Type(form, "valmebexNumericEntryFieldLoggerLatitude", "12.5", '\r');
+            m_DataBase.GetPWObject("Logger 103").RaiseLoggerClicked();
+            Assert.Equal("0", Find<TextBox>(form, "valmebexNumericEntryFieldLoggerLatitude").Text);
+
+            m_DataBase.GetPWObject("Logger 102").RaiseLoggerClicked();
+            locked.Checked = false;
+            Type(form, "valmebexNumericEntryFieldLoggerLongitude", "-3.25", '\r');
+            Type(form, "valmebexNumericEntryFieldLoggerLatitude", "12.5", '\r');
+            Assert.False(locked.Checked);
+            m_DataBase.GetPWObject("Logger 103").RaiseLoggerClicked();
+            Assert.Equal("0", Find<TextBox>(form, "valmebexNumericEntryFieldLoggerLongitude").Text);
+            m_DataBase.GetPWObject("Logger 102").RaiseLoggerClicked();
+            Assert.Equal("12.5", Find<TextBox>(form, "valmebexNumericEntryFieldLoggerLatitude").Text);
+            Assert.Equal("-3.25", Find<TextBox>(form, "valmebexNumericEntryFieldLoggerLongitude").Text);
+
+            TextBox latitude = Find<TextBox>(form, "valmebexNumericEntryFieldLoggerLatitude");
+            KeyPressEventArgs minus = new KeyPressEventArgs('-');
+            Raise(latitude, "OnKeyPress", minus);
+            Raise(latitude, "OnKeyPress", minus);
+            Assert.True(minus.Handled);
+            Assert.Equal("-12.5", latitude.Text);
+        }
+
+        [Fact]
+        public void HostChangesReachTheMap()
+        {
+            MapForm form = Open("North district");
+            Drop(form, m_DataBase.GetPWObject("Logger 103"), new Point(100, 120), DragDropEffects.Move | DragDropEffects.Copy);
+            Assert.Equal(Color.Green.ToArgb(), Pixel(form, 100, 120));
+            m_DataBase.AddAlarm(m_DataBase.GetPWObject("Logger 103"), 90);
+            Assert.Equal(Color.Red.ToArgb(), Pixel(form, 100, 120));
+            form.Print();
+            m_DataBase.Remove(m_DataBase.GetPWObject("Logger 103"));
+            Assert.Equal("", Find<TextBox>(form, "valmebexNumericEntryFieldLoggerLatitude").Text);
+            Assert.NotEqual(Color.Red.ToArgb(), Pixel(form, 100, 120));
+        }
+
+        [Fact]
+        public void AMissingImageShowsTheErrorAndClosesTheWindow()
+        {
+            WriteSettings("true", "Missing.png");
+            List<string> messages = CloseMessageBoxes(() => Open("North district"));
+            Assert.Equal("Map - Error", Assert.Single(messages));
+            Assert.Null(MapForm.M_Instance);
+            WriteSettings("true", "Background.png");
+            Assert.NotNull(Picture(Open("North district")).Image);
         }
     }
 }
