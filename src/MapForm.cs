@@ -146,6 +146,33 @@ namespace Valmebex.Mapping
         }
 
         /// <summary>
+        /// Called by the web map page (ObjectForScripting) when a marker is moved, deleted or
+        /// selected.
+        /// </summary>
+        public void OnMarkerEvent(string name, int markerEvent, double latitude, double longitude)
+        {
+            MapLogger mapLogger = FindMapLogger(m_DataBase.GetPWObject(name));
+            if (mapLogger == null)
+            {
+                return;
+            }
+            switch ((GMarkerEvents)markerEvent)
+            {
+                case GMarkerEvents.Moved:
+                    mapLogger.GetCoordinates().m_latitude = latitude;
+                    mapLogger.GetCoordinates().m_longitude = longitude;
+                    break;
+                case GMarkerEvents.Deleted:
+                    OnDeleteLogger(mapLogger);
+                    break;
+                case GMarkerEvents.Selected:
+                    m_Map.m_SelectedMapLogger = mapLogger;
+                    break;
+            }
+            RefreshValues();
+        }
+
+        /// <summary>
         /// The map's logger whose object this is, or null when it is not on the map.
         /// </summary>
         protected MapLogger FindMapLogger(PWObject pwObject)

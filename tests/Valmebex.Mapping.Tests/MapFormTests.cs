@@ -18,6 +18,7 @@ namespace Valmebex.Mapping.Tests
     public class MapFormTests : IDisposable
     {
         private readonly string m_FileName = MapTests.CopySample();
+        private static MapForm s_FormBehindMessageBox;
         private DataBase m_DataBase;
 
         public MapFormTests()
@@ -71,6 +72,7 @@ namespace Valmebex.Mapping.Tests
                 foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
                 {
                     texts.Add(box.Text);
+                    s_FormBehindMessageBox = MapForm.M_Instance;
                     box.Close();
                 }
             };
@@ -203,6 +205,43 @@ namespace Valmebex.Mapping.Tests
             Assert.Null(MapForm.M_Instance);
             WriteSettings("true", "Background.png");
             Assert.NotNull(Picture(Open("North district")).Image);
+        }
+
+        [Fact]
+        public void TheWebKindReplacesTheWindowAndClosesWhenTheMapServerIsOutOfReach()
+        {
+            MapForm form = Open("North district");
+            Drop(form, m_DataBase.GetPWObject("Logger 102"), new Point(30, 40), DragDropEffects.Move | DragDropEffects.Copy);
+            WriteSettings("false", "");
+            List<string> captions = CloseMessageBoxes(() => Open("Logger 103"));
+            Assert.True(form.IsDisposed);
+            Assert.Equal("Map server not found", Assert.Single(captions));
+            Assert.IsType<WebBrowserMapForm>(s_FormBehindMessageBox);
+            Assert.Null(MapForm.M_Instance);
+            Assert.Single(Map.GetMap(m_DataBase.GetPWObject("North district"), m_DataBase, 17).GetMapLoggers());
+        }
+
+        [Fact]
+        public void ThePageIsMadeFromTheMapAndItsLoggers()
+        {
+            PWObject folder = m_DataBase.GetPWObject("North district");
+            Map map = Map.GetMap(folder, m_DataBase, 17);
+            foreach (string name in new[] { "Logger 101", "Logger 102" })
+            {
+                map.GetMapLoggers().Add(new MapLogger(m_DataBase.GetPWObject(name), m_DataBase));
+                map.GetMapLoggers().Last().GetCoordinates().m_latitude = 51.5 + map.GetMapLoggers().Count;
+                map.GetMapLoggers().Last().GetCoordinates().m_longitude = -0.25;
+            }
+            map.m_CenterLatitude = 51.75;
+            map.m_Zoom = 12;
+            map.Save();
+            WriteSettings("false", "");
+            CloseMessageBoxes(() => Open("North district"));
+            string page = (string)typeof(WebBrowserMapForm).GetMethod("MakePage", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(s_FormBehindMessageBox, null);
+            Assert.Contains("center: { lat: 51.75, lng: 0 }, zoom: 12 }", page);
+            Assert.Contains("var locked = true;", page);
+            Assert.Contains("var loggers = [\"Logger 101|TEXT_EVENT_DATA|1793588400000|72|52.5|-0.25\",\"Logger 102|XML_DATA|1793584800000|18|53.5|-0.25\",];", page);
+            Assert.Contains("loggers[i].split(\"|\")", page);
         }
     }
 }
