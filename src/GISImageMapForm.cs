@@ -73,7 +73,10 @@ namespace Valmebex.Mapping
                 if (mapLogger == m_Map.m_SelectedMapLogger)
                 {
                     marker.Inflate(4, 4);
-                    graphics.DrawEllipse(new Pen(Color.Blue, 3), marker);
+                    using (Pen pen = new Pen(Color.Blue, 3))
+                    {
+                        graphics.DrawEllipse(pen, marker);
+                    }
                 }
                 string lcf = (element.LastMessageLCF() == "") ? "" : " LCF " + element.LastMessageLCF();
                 graphics.DrawString(element.GetName() + lcf, Font, Brushes.Black, coordinates.m_screenX + 12, coordinates.m_screenY - 7);
