@@ -27,10 +27,12 @@ namespace Valmebex.Mapping
                 // LParam: The low-order word specifies the x-coordinate of the cursor. The coordinate is relative to the upper-left corner of the client area. The high-order word specifies the y-coordinate of the cursor. The coordinate is relative to the upper-left corner of the client area. 
                 // wParam: Indicates whether various virtual keys are down. This parameter can be one or more of the following values: MK_CONTROL, MK_LBUTTON, MK_MBUTTON, MK_RBUTTON, MK_SHIFT
 
-                int lParam = m.LParam.ToInt32();
-                // Low word is x, high word is y; e.g. lParam 0x00C80064 gives x = 100, y = 200.
-                int x = lParam & 0xffff;
-                int y = (lParam >> 16) & 0xffff;
+                // Only the low 32 bits count; in a 64-bit process they may not fit ToInt32.
+                int lParam = unchecked((int)m.LParam.ToInt64());
+                // Low word is x, high word is y, each signed (negative left of or above the window
+                // while the mouse is captured); e.g. lParam 0x00C80064 gives x = 100, y = 200.
+                int x = (short)(lParam & 0xffff);
+                int y = (short)((lParam >> 16) & 0xffff);
 
                 int wParam = m.WParam.ToInt32();
                 eKey key = FromWParam(wParam);
