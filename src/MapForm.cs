@@ -577,6 +577,10 @@ namespace Valmebex.Mapping
                 // one session, so the WebBrowser map in this process routes its requests through
                 // it from then on.
                 InternetSetOption(IntPtr.Zero, INTERNET_OPTION_PROXY, buffer, size);
+                // WinINet keeps its own copy of the setting, so the unmanaged memory is freed.
+                Marshal.FreeCoTaskMem(buffer);
+                Marshal.FreeHGlobal(proxyInfo.proxy);
+                Marshal.FreeHGlobal(proxyInfo.proxyBypass);
             }
             catch (Exception ex)
             {
