@@ -48,7 +48,7 @@ namespace Valmebex.Mapping
 
         protected HtmlElement m_TitleHtmlElement = null;
         protected HtmlElement m_MapHtmlElement = null;
-        private delegate void m_DataBase_OnSetConfigEventHandlerDeleage(object sender, PWObjectEventArgs e);
+        private delegate void m_DataBase_OnDataUpdatedEventHandlerDelegate(object sender, PWObjectEventArgs e);
 
         #region PrintAndTransferAPIWrappers
         [DllImport("wininet.dll", SetLastError = true)]
@@ -241,7 +241,7 @@ namespace Valmebex.Mapping
                 // Database events can arrive on another thread. The call is posted back to the UI
                 // thread, and the return keeps the worker-thread pass from running any further
                 // logic in overrides.
-                this.BeginInvoke(new m_DataBase_OnSetConfigEventHandlerDeleage(m_DataBase_OnDataUpdatedEventHandler),
+                this.BeginInvoke(new m_DataBase_OnDataUpdatedEventHandlerDelegate(m_DataBase_OnDataUpdatedEventHandler),
                     new Object[] { sender, e });
                 return;
             }
