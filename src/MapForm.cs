@@ -83,29 +83,29 @@ namespace Valmebex.Mapping
         /// </summary>
         static public void ShowInstance(DataBase dataBase, PWObject pwObject, IHostBI objHost, IPlugBI objPlugInBrowser)
         {
-            string proxyServer = "";
+            string settings = "";
             ConfigFile configFile = new ConfigFile();
             bool bUseIGis = configFile.GetBoolean("BackGroundGISLocation", "display", false);
             if (bUseIGis == false)
             {
                 if (configFile.GetBoolean("Internet", "useProxy", false))
                 {
-                    proxyServer = configFile.GetString("Internet", "proxyServer", "");
+                    settings = configFile.GetString("Internet", "proxyServer", "");
                 }
             }
             else
             {
-                proxyServer = configFile.GetString("BackGroundGISLocation", "location", "");
+                settings = configFile.GetString("BackGroundGISLocation", "location", "");
             }
             if (M_Instance == null)
             {
                 if (bUseIGis == false)
                 {
-                    M_Instance = new WebBrowserMapForm(objHost, dataBase, objPlugInBrowser, pwObject, proxyServer);
+                    M_Instance = new WebBrowserMapForm(objHost, dataBase, objPlugInBrowser, pwObject, settings);
                 }
                 else
                 {
-                    M_Instance = new GISImageMapForm(objHost, dataBase, objPlugInBrowser, pwObject, proxyServer);
+                    M_Instance = new GISImageMapForm(objHost, dataBase, objPlugInBrowser, pwObject, settings);
                 }
             }
             else
@@ -117,12 +117,12 @@ namespace Valmebex.Mapping
                 if (bUseIGis == false && M_Instance != null)
                 {
                     M_Instance.Close();
-                    M_Instance = new WebBrowserMapForm(objHost, dataBase, objPlugInBrowser, pwObject, proxyServer);
+                    M_Instance = new WebBrowserMapForm(objHost, dataBase, objPlugInBrowser, pwObject, settings);
                 }
                 else if (bUseIGis == true && (M_Instance as WebBrowserMapForm) != null)
                 {
                     M_Instance.Close();
-                    M_Instance = new GISImageMapForm(objHost, dataBase, objPlugInBrowser, pwObject, proxyServer);
+                    M_Instance = new GISImageMapForm(objHost, dataBase, objPlugInBrowser, pwObject, settings);
                 }
             }
             // Each kind's Show does its own loading, then MapForm.Show the part that both share.
