@@ -119,7 +119,7 @@ namespace Valmebex.Mapping
                     M_Instance.Close();
                     M_Instance = new WebBrowserMapForm(objHost, dataBase, objPlugInBrowser, pwObject, settings);
                 }
-                else if (bUseIGis == true && (M_Instance as WebBrowserMapForm) != null)
+                else if (bUseIGis == true && M_Instance is WebBrowserMapForm)
                 {
                     M_Instance.Close();
                     M_Instance = new GISImageMapForm(objHost, dataBase, objPlugInBrowser, pwObject, settings);
