@@ -184,9 +184,8 @@ namespace Valmebex.Mapping
         {
             ResourceManager rm = new ResourceManager("Valmebex.Mapping.Language", System.Reflection.Assembly.GetExecutingAssembly());
 
-            string message = a_Message;
             string caption = rm.GetString("srGoogleNotFoundCaption");
-            System.Windows.Forms.MessageBox.Show(message, caption, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+            System.Windows.Forms.MessageBox.Show(a_Message, caption, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
             this.Close();
         }
 
