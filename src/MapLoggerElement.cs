@@ -52,8 +52,7 @@ namespace Valmebex.Mapping
 
         public bool IsDataReport()
         {
-            return 
-                (m_PWObject.DataObjectType != ObjectType.TEXT_EVENT_DATA && m_PWObject.DataObjectType == ObjectType.XML_DATA);
+            return m_PWObject.DataObjectType == ObjectType.XML_DATA;
         }
 
         public bool IsAlarm()
@@ -101,7 +100,7 @@ namespace Valmebex.Mapping
                 // Milliseconds since 1970-01-01, as JavaScript dates use; a reading at 1970-01-02
                 // 00:00 gives 86400000.
                 m_lastMessageTime = ((lastReport.ReadingDate - new DateTime(1970, 1, 1)).TotalMilliseconds).ToString();
-                m_lastMessageLCF = (lastReport.LCF).ToString();
+                m_lastMessageLCF = lastReport.LCF.ToString();
             }
 
             // If EventData, get all alarms and take the latest one (the latest time)
@@ -143,7 +142,7 @@ namespace Valmebex.Mapping
                     m_lastMessageLCF = lastAlarm.LeakageConfidenceFactor.ToString();
 
                     // Save the time of the alarm
-                    m_lastMessageTime = ((alarms[alarms.Count - 1].EventTime - new DateTime(1970, 1, 1)).TotalMilliseconds).ToString();
+                    m_lastMessageTime = ((lastAlarm.EventTime - new DateTime(1970, 1, 1)).TotalMilliseconds).ToString();
                 }
 
                 
